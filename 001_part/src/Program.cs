@@ -1,0 +1,23 @@
+// Answers the root path by running six outgoing GET requests and returning their joined bodies as
+// plain text.
+var builder = WebApplication.CreateBuilder(args);
+
+var app = builder.Build();
+
+HttpClient httpClient = new();
+Func<Task<string>> f = async () =>
+{
+    // Each await finishes before the next request begins, so calls never overlap.
+    return (await httpClient.GetStringAsync("api/HttpCalloutSample")) +
+       (await httpClient.GetStringAsync("api/HttpCalloutSample")) +
+       (await httpClient.GetStringAsync("api/HttpCalloutSample")) +
+       (await httpClient.GetStringAsync("api/HttpCalloutSample")) +
+       (await httpClient.GetStringAsync("api/HttpCalloutSample")) +
+       (await httpClient.GetStringAsync("api/HttpCalloutSample"));
+};
+app.MapGet(pattern:"/", async () =>
+{
+    return Results.Text(await f());
+});
+
+app.Run();
