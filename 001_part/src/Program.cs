@@ -4,7 +4,7 @@ var builder = WebApplication.CreateBuilder(args);
 
 var app = builder.Build();
 
-HttpClient httpClient = new();
+HttpClient httpClient = new() { BaseAddress = new(app.Configuration["CalloutBaseAddress"]!) };
 Func<Task<string>> f = async () =>
 {
     // Each await finishes before the next request begins, so calls never overlap.

@@ -21,7 +21,7 @@ app.MapGet("/callapi", async () =>
         // The thread id here often differs from the one logged after the await.
         Console.WriteLine($"Task started on thread: {Environment.CurrentManagedThreadId}");
 
-        string url = "http://products.example:5140/Home/products_mongo";
+        string url = app.Configuration["ProductsUrl"] ?? "http://products.example:5140/Home/products_mongo";
 
         try
         {
