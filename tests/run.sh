@@ -15,7 +15,7 @@ start 002_part/src 002_part 5003 --ProductsUrl=http://127.0.0.1:5149/Home/produc
 check "001 six calls" "$(get 5001/)" "call 1;call 2;call 3;call 4;call 5;call 6;|200|text/plain; charset=utf-8"
 check "002 welcome" "$(get 5002/)" "Welcome! Visit /callapi to trigger Task.Run async HTTP call.|200|text/plain; charset=utf-8"
 check "002 products" "$(get 5002/callapi)" "$(cat stubs/products.json)|200|application/json"
-check "002 closed port" "$(get 5003/callapi | cut -c1-7)" "Error: "
+r=$(get 5003/callapi); check "002 closed port" "${r:0:7}|${r#*|}" "Error: |200|application/json"
 kill $stub; wait $stub 2>/dev/null
 check "001 callout down" "$(get 5001/ | cut -d'|' -f2)" "500"
 echo "$pass passed, $fail failed"
