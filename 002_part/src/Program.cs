@@ -26,8 +26,8 @@ app.MapGet("/callapi", async () =>
         try
         {
             HttpResponseMessage response = await httpClient.GetAsync(url);
-            // A non-success status does not throw; its body is returned as if it were product
-            // data.
+            // A non-success status throws here and is answered through the error path below.
+            response.EnsureSuccessStatusCode();
             string content = await response.Content.ReadAsStringAsync();
 
             Console.WriteLine($"Response received on thread: {Environment.CurrentManagedThreadId}");
