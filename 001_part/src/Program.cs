@@ -5,7 +5,7 @@ var builder = WebApplication.CreateBuilder(args);
 var app = builder.Build();
 
 HttpClient httpClient = new() { BaseAddress = new(app.Configuration["CalloutBaseAddress"]!) };
-Func<Task<string>> f = async () =>
+Func<Task<string>> fetchCallouts = async () =>
 {
     // Each await finishes before the next request begins, so calls never overlap.
     return (await httpClient.GetStringAsync("api/HttpCalloutSample")) +
@@ -17,7 +17,7 @@ Func<Task<string>> f = async () =>
 };
 app.MapGet(pattern:"/", async () =>
 {
-    return Results.Text(await f());
+    return Results.Text(await fetchCallouts());
 });
 
 app.Run();
