@@ -11,7 +11,6 @@ var app = builder.Build();
 // socket pool per call.
 HttpClient httpClient = new HttpClient();
 
-// Inline async lambda that uses Task.Run and returns IResult (no raw HttpResponse usage inside action)
 app.MapGet("/", () => "Welcome! Visit /callapi to trigger Task.Run async HTTP call.");
 
 app.MapGet("/callapi", async () =>
